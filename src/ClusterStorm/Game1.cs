@@ -283,7 +283,7 @@ namespace ClusterStorm
         {
          }
 
-        protected override void OnExiting(Object sender, System.EventArgs args)
+        protected override void OnExiting(Object sender, ExitingEventArgs args)
         {
             if (MyScoreboard.GameSaved == false)
             {
@@ -1812,7 +1812,7 @@ namespace ClusterStorm
             int x = 205;
             int y = 60;
 
-            ForegroundBatch.Begin(SpriteBlendMode.Additive);
+            ForegroundBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
 
             foreach (Particle p in bgparticles)
             {
@@ -1910,7 +1910,7 @@ namespace ClusterStorm
 
         protected void DrawCredits()
         {
-            ForegroundBatch.Begin(SpriteBlendMode.Additive);
+            ForegroundBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
 
             foreach (Particle p in bgparticles)
             {
@@ -2040,7 +2040,7 @@ namespace ClusterStorm
         {
             int i;
 
-            ForegroundBatch.Begin(SpriteBlendMode.Additive);
+            ForegroundBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
 
             foreach (Particle p in bgparticles)
             {
