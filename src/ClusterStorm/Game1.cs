@@ -587,9 +587,8 @@ namespace ClusterStorm
                 }
                 else
                 {
-                    m_GameData.menu_active = MyGameData.GameScreen.Game;
+                    StartGame();
                 }
-                StartGame();
                 if (m_GameData.game_mode == MyGameData.GameMode.None)
                 {
                     if (m_GameData.menu_item == MyGameData.GameMainMenuItem.Exit)
@@ -721,7 +720,7 @@ namespace ClusterStorm
         {
             if ((m_GameData.MainMenuItemToGameMode(m_GameData.menu_item) != MyGameData.GameMode.Bomber) ||
                ((m_GameData.MainMenuItemToGameMode(m_GameData.menu_item) == MyGameData.GameMode.Bomber) &&
-               MyScoreboard.GetHighscore(m_GameData.GetGameMode(MyGameData.GameMode.Arcade)) > 150))
+               MyScoreboard.GetHighscore(m_GameData.GetGameMode(MyGameData.GameMode.Arcade)) >= 150))
             {
                 m_GameData.game_mode = m_GameData.MainMenuItemToGameMode(m_GameData.menu_item);
                 m_GameData.gamestatus = MyGameData.GameStatus.NotPlaying;
@@ -1006,7 +1005,7 @@ namespace ClusterStorm
             mouseX = current_mouse.X;
             mouseY = current_mouse.Y;
 
-            if (m_GameData.menu_active == MyGameData.GameScreen.MainMenu)
+            if (m_GameData.menu_active == MyGameData.GameScreen.MainMenu && (current_mouse.X != oldMouse.X || current_mouse.Y != oldMouse.Y))
             {
                 if (mouseY <= 67)
                 {
