@@ -131,10 +131,10 @@ namespace ClusterStorm
             AddCmd(216, Command.ScriptCmdAddEnemy, Command.BlockersSpawn, 2);
             AddCmd(225, Command.ScriptCmdAddEnemy, Command.SmartBlockersSpawn, 2);
             AddCmd(227, Command.ScriptCmdAddEnemy, Command.SmartBlockersSpawn, 2);
-            AddCmd(240, Command.ScriptCmdModSetting, Command.HiveSpawn, 12);
             AddCmd(237, Command.ScriptCmdAddEnemy, Command.GenBombSpawn, 2);
             AddCmd(238, Command.ScriptCmdAddEnemy, Command.GenBombSpawn, 1);
             AddCmd(239, Command.ScriptCmdAddEnemy, Command.HiveSpawn, 2);
+            AddCmd(240, Command.ScriptCmdModSetting, Command.HiveSpawn, 12);
             AddCmd(241, Command.ScriptCmdAddEnemy, Command.HiveSpawn, 2);
             AddCmd(250, Command.ScriptCmdModSetting, Command.PlayerUpTimer, 175);
             AddCmd(260, Command.ScriptCmdModSetting, Command.GenBombSpawn, 20);
