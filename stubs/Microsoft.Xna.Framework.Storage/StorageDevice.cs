@@ -8,7 +8,7 @@ namespace Microsoft.Xna.Framework.Storage
     {
         public string RootDirectory
         {
-            get { return Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData); }
+            get { return Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create); }
         }
     }
 }
