@@ -17,8 +17,8 @@ namespace ClusterStorm
 		public float roationspeed; // degrees a second
 		public bool delete;
 
-		protected Game game;
-		protected Texture2D texture;
+		Game game;
+		Texture2D texture;
 		SpriteBatch batch;
 
 		public static void AddTexture(string name, Texture2D texture)
