@@ -1332,7 +1332,6 @@ namespace ClusterStorm
                         m_particle[i].type = GAME_SPRITE_CLUSTER_PARTICLE1;
                     }
                 }
-            }
             if (m_particle[i].vx > 0f)
             {
                 m_particle[i].vx -= 0.1f;
@@ -1365,6 +1364,7 @@ namespace ClusterStorm
                 {
                     m_particle[i].vy = 0f;
                 }
+            }
             }
             
                 //cleanup all the dead particles

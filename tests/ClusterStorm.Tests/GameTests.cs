@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using Microsoft.Xna.Framework;
@@ -147,6 +148,15 @@ namespace ClusterStorm.Tests
                 play.Click();
                 Assert.Equal(1, play.Data.livegrenades);
                 Assert.Equal(1, play.Data.game.playergrenades);
+
+                // the grenade goes off: each spark slows down as it flies
+                Game1.MySpriteData grenade = play.Get<Game1.MySpriteData[]>("m_grenade")[0];
+                play.Call("AddBombParticles", (int)grenade.x, (int)grenade.y, grenade.width, grenade.height, grenade.type);
+                Game1.MySpriteData[] sparks = play.Get<Game1.MySpriteData[]>("m_particle");
+                float vx = sparks[0].vx, vy = sparks[0].vy;
+                play.Call("UpdateParticles", 0f);
+                Assert.Equal(Math.Max(Math.Abs(vx) - 0.1f, 0f), Math.Abs(sparks[0].vx), 3);
+                Assert.Equal(Math.Max(Math.Abs(vy) - 0.1f, 0f), Math.Abs(sparks[0].vy), 3);
 
                 play.Data.playerlives = 1;
                 play.Crash();
