@@ -356,7 +356,7 @@ namespace ClusterStorm
                     if (tmptick > 10000)
                     {
                         m_GameData.rage--;
-                        m_GameData.lastragetick += GAME_SPRITE_PLAYER_GRENADES;
+                        m_GameData.lastragetick += 30;
 
                     }
                 }
@@ -3575,7 +3575,7 @@ namespace ClusterStorm
                 m_GameData.rage = m_GameData.rules.ragemax;
             }
             int tmptick = (Environment.TickCount & Int32.MaxValue) - m_GameData.lastragetick;
-            if (tmptick < MAX_PARTICLES)
+            if (tmptick < 5000)
             {
                 if (tmptick < 1000)
                 {
