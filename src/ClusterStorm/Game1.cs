@@ -1499,10 +1499,10 @@ namespace ClusterStorm
                             m_enemy[i].frame = GAME_SPRITE_SMARTBLOCKER;
                             m_enemy[i].timer = 3f;
 
-                            float dy = (m_player.x - m_enemy[i].x);
-                            float dx = (m_player.y - m_enemy[i].y);
-                            float tmpdx = dy;
-                            float tmpdy = dx;
+                            float dx = (m_player.x - m_enemy[i].x);
+                            float dy = (m_player.y - m_enemy[i].y);
+                            float tmpdx = dx;
+                            float tmpdy = dy;
                             float tmpvx, tmpvy, time;
                             if (tmpdx < 0)
                                 tmpdx *= -1;
@@ -1529,11 +1529,11 @@ namespace ClusterStorm
                                         m_enemy[i].vy = 0;
                                         tmpvx = m_enemy[i].vx;
                                     }
-                                    if (dy < 0 && m_enemy[i].vx > 0)
+                                    if (dx < 0 && m_enemy[i].vx > 0)
                                     {
                                         m_enemy[i].vx *= -1;
                                     }
-                                    else if (dy > 0 && m_enemy[i].vx < 0)
+                                    else if (dx > 0 && m_enemy[i].vx < 0)
                                     {
                                         m_enemy[i].vx *= -1;
                                     }
@@ -1556,11 +1556,11 @@ namespace ClusterStorm
                                         m_enemy[i].vx = 0;
                                         tmpvx = m_enemy[i].vy;
                                     }
-                                    if (dx < 0 && m_enemy[i].vy > 0)
+                                    if (dy < 0 && m_enemy[i].vy > 0)
                                     {
                                         m_enemy[i].vy *= -1;
                                     }
-                                    else if (dx > 0 && m_enemy[i].vy < 0)
+                                    else if (dy > 0 && m_enemy[i].vy < 0)
                                     {
                                         m_enemy[i].vy *= -1;
                                     }
