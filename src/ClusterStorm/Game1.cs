@@ -529,7 +529,6 @@ namespace ClusterStorm
 
         protected override void Draw(GameTime gameTime)
         {
-            double timer = gameTime.TotalGameTime.TotalSeconds;
             graphics.GraphicsDevice.Clear(Color.Black);
             //fps calc
             if (m_GameData.lasttick == 0)
@@ -1503,7 +1502,7 @@ namespace ClusterStorm
                             float dy = (m_player.y - m_enemy[i].y);
                             float tmpdx = dx;
                             float tmpdy = dy;
-                            float tmpvx, tmpvy, time;
+                            float tmpvx, time;
                             if (tmpdx < 0)
                                 tmpdx *= -1;
                             if (tmpdy < 0)
@@ -1825,8 +1824,7 @@ namespace ClusterStorm
 
             if (m_GameData.gameenemies < 10)
             {
-                i = 0;
-                for (; i < 13; i++)
+                for (i = 0; i < 13; i++)
                 {
                     AddEnemy(GAME_SPRITE_ENEMY);
                 }
@@ -1931,9 +1929,6 @@ namespace ClusterStorm
                                 Color.White);
                 }
             }
-
-           
-            string text = "CREDITS";
 
             Color c = Color.White;
 
@@ -2455,7 +2450,6 @@ namespace ClusterStorm
         private void InitilizeGame()
         {
             int i = 0;
-            List<Particle> tmp = new List<Particle>();
 
             particles.Clear();
 
@@ -3404,8 +3398,7 @@ namespace ClusterStorm
             }
 
             //load scripts
-            System.Collections.ArrayList tmplist = new System.Collections.ArrayList();
-            tmplist = scriptEng.GetScripts(m_GameData.playerpills);
+            System.Collections.ArrayList tmplist = scriptEng.GetScripts(m_GameData.playerpills);
 
             if (tmplist.Count > 0)
             {
@@ -4052,11 +4045,9 @@ namespace ClusterStorm
 
         private void AddEnemyParticles(int x)
         {
-            int i;
             float tmpvx;
             float tmpvy;
-            i = 64;
-            for (int j = 0; j < i; j++)
+            for (int j = 0; j < 64; j++)
             {
 
                 tmpvx = myrnd(-200, 200);

@@ -44,12 +44,9 @@ namespace ClusterStorm
 		// Returns zero if cannot find it.
 		public int GetGameSetting(Command cmd)
 		{
-			ScriptCommand cmdstruct=new ScriptCommand();
-			ArrayList a=new ArrayList();
-			a = _scriptpkg.Script;
-			for (int i = 0; i < a.Count; i++)
+			for (int i = 0; i < _scriptpkg.Script.Count; i++)
 			{
-				cmdstruct = (ScriptCommand)_scriptpkg.Script[i];
+				ScriptCommand cmdstruct = (ScriptCommand)_scriptpkg.Script[i];
 				if ((cmdstruct.Cmd == Command.GameSetting) && (cmdstruct.Param1 == cmd))
 					return cmdstruct.Param2;
 			}
