@@ -2561,11 +2561,11 @@ namespace ClusterStorm
                 return 0;
 
             Vector2 pill, player;
-            pill.X = m_pill.x + ((float)m_pill.radius);
-            pill.Y = m_pill.y + ((float)m_pill.radius);
+            pill.X = m_pill.x + m_pill.radius;
+            pill.Y = m_pill.y + m_pill.radius;
 
-            player.X = m_player.x +((float)m_player.radius);
-            player.Y = m_player.y +((float)m_player.radius); 
+            player.X = m_player.x + m_player.radius;
+            player.Y = m_player.y + m_player.radius; 
 
             if (m_GameData.collision == 1)
             {
@@ -2597,11 +2597,11 @@ namespace ClusterStorm
                 return 0;
 
             Vector2 pill, player;
-            pill.X = m_grenadepack.x + ((float)m_grenadepack.radius);
-            pill.Y = m_grenadepack.y + ((float)m_grenadepack.radius);
+            pill.X = m_grenadepack.x + m_grenadepack.radius;
+            pill.Y = m_grenadepack.y + m_grenadepack.radius;
 
-            player.X = m_player.x + ((float)m_player.radius);
-            player.Y = m_player.y + ((float)m_player.radius); 
+            player.X = m_player.x + m_player.radius;
+            player.Y = m_player.y + m_player.radius; 
 
             if (m_GameData.collision == 1)
             {
@@ -2633,11 +2633,11 @@ namespace ClusterStorm
                 return 0;
 
             Vector2 pill, player;
-            pill.X = m_playerup.x + ((float)m_playerup.radius);
-            pill.Y = m_playerup.y + ((float)m_playerup.radius);
+            pill.X = m_playerup.x + m_playerup.radius;
+            pill.Y = m_playerup.y + m_playerup.radius;
 
-            player.X = m_player.x + ((float)m_player.radius);
-            player.Y = m_player.y + ((float)m_player.radius); 
+            player.X = m_player.x + m_player.radius;
+            player.Y = m_player.y + m_player.radius; 
 
             if (m_GameData.collision == 1)
             {
@@ -2669,11 +2669,11 @@ namespace ClusterStorm
                 return 0;
 
             Vector2 pill, player;
-            pill.X = m_bomb.x + ((float)m_bomb.radius);
-            pill.Y = m_bomb.y + ((float)m_bomb.radius);
+            pill.X = m_bomb.x + m_bomb.radius;
+            pill.Y = m_bomb.y + m_bomb.radius;
 
-            player.X = m_player.x + ((float)m_player.radius);
-            player.Y = m_player.y + ((float)m_player.radius); 
+            player.X = m_player.x + m_player.radius;
+            player.Y = m_player.y + m_player.radius; 
 
             if (m_GameData.collision == 1)
             {
@@ -2705,10 +2705,10 @@ namespace ClusterStorm
                 return 0;
 
             Vector2 ppill, player;
-            ppill.X = m_powerpill.x + ((float)m_powerpill.radius);
-            ppill.Y = m_powerpill.y + ((float)m_powerpill.radius);
-            player.X = m_player.x + ((float)m_player.radius);
-            player.Y = m_player.y + ((float)m_player.radius);
+            ppill.X = m_powerpill.x + m_powerpill.radius;
+            ppill.Y = m_powerpill.y + m_powerpill.radius;
+            player.X = m_player.x + m_player.radius;
+            player.Y = m_player.y + m_player.radius;
 
             if (m_GameData.collision == 1)
             {
@@ -2740,14 +2740,14 @@ namespace ClusterStorm
             bool bit;
             Vector2 bullet, player;
 
-            player.X = m_player.x + ((float)m_player.radius);
-            player.Y = m_player.y + ((float)m_player.radius);
+            player.X = m_player.x + m_player.radius;
+            player.Y = m_player.y + m_player.radius;
 
             for (i = 0; i < m_GameData.bullets; i++)
             {
                 bit = false;
-                bullet.X = m_bullet[i].x + ((float)m_bullet[i].radius);
-                bullet.Y = m_bullet[i].y + ((float)m_bullet[i].radius);
+                bullet.X = m_bullet[i].x + m_bullet[i].radius;
+                bullet.Y = m_bullet[i].y + m_bullet[i].radius;
 
                 if (m_GameData.collision == 1)
                 {
@@ -2797,11 +2797,11 @@ namespace ClusterStorm
                 //bullets can collide with monsters, so the monster must die
                 for (j = 0; j < m_GameData.gameenemies; j++)
                 {
-                    bullet.X = m_bullet[i].x + ((float)m_bullet[i].radius);
-                    bullet.Y = m_bullet[i].y + ((float)m_bullet[i].radius);
+                    bullet.X = m_bullet[i].x + m_bullet[i].radius;
+                    bullet.Y = m_bullet[i].y + m_bullet[i].radius;
 
-                    player.X = m_enemy[j].x + ((float)m_enemy[j].radius);
-                    player.Y = m_enemy[j].y + ((float)m_enemy[j].radius);
+                    player.X = m_enemy[j].x + m_enemy[j].radius;
+                    player.Y = m_enemy[j].y + m_enemy[j].radius;
 
                     bit = false;
                     if (m_GameData.collision == 1)
@@ -2842,8 +2842,8 @@ namespace ClusterStorm
             bool bit;
             Vector2 bullet, player;
 
-            player.X = m_player.x + ((float)m_player.radius);
-            player.Y = m_player.y + ((float)m_player.radius);
+            player.X = m_player.x + m_player.radius;
+            player.Y = m_player.y + m_player.radius;
 
             m_debugval6 = m_GameData.gameenemies;
             m_debugval7 = m_GameData.gameenemies;
@@ -2851,8 +2851,8 @@ namespace ClusterStorm
             {
 
                 bit = false;
-                bullet.X = m_enemy[i].x + ((float)m_enemy[i].radius);
-                bullet.Y = m_enemy[i].y + ((float)m_enemy[i].radius);
+                bullet.X = m_enemy[i].x + m_enemy[i].radius;
+                bullet.Y = m_enemy[i].y + m_enemy[i].radius;
 
 
 
@@ -2916,8 +2916,8 @@ namespace ClusterStorm
                 {
                     for (j = 0; j < m_GameData.bullets; j++)
                     {
-                        player.X = m_bullet[j].x + ((float)m_bullet[j].radius);
-                        player.Y = m_bullet[j].y + ((float)m_bullet[j].radius);
+                        player.X = m_bullet[j].x + m_bullet[j].radius;
+                        player.Y = m_bullet[j].y + m_bullet[j].radius;
 
                         if (m_GameData.collision == 1)
                         {
@@ -3089,7 +3089,7 @@ namespace ClusterStorm
                 }
                 else
                 {
-                    this.m_powerpill.effect = (float)this.m_GameData.rules.poweruptimer;
+                    this.m_powerpill.effect = this.m_GameData.rules.poweruptimer;
                     SetGamePadVibration(0);
                     if (this.m_GameData.powerupsoundchannel == -1)
 					{

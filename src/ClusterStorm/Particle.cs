@@ -78,7 +78,7 @@ namespace ClusterStorm
 				float dt = lifetime / (p.Length - 1);
 				int i = (int)Math.Min(p.Length - 2, (age
 					/ dt));
-				float f = 1 - (float)((dt - age % dt) / dt);
+				float f = 1 - (dt - age % dt) / dt;
 				tint = new Color(Vector4.Lerp(p[i].ToVector4(),
 					p[i + 1].ToVector4(), f));
 			}
