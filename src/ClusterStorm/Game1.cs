@@ -1962,20 +1962,18 @@ namespace ClusterStorm
             int tmpval = 0;
             char c;
             int i = 0;
-            int r = xpos;
-            int r2 = ypos;
-            if (r == -1)
-                r = (480 - (msg.Length * 8)) / 2;
+            if (xpos == -1)
+                xpos = (480 - (msg.Length * 8)) / 2;
 
-            if (r2 == -1)
-                r = 131;
+            if (ypos == -1)
+                xpos = 131;
 
             for (i = 0; i < msg.Length; i++)
             {
                 c = msg[i];
                 tmpval = (c - 32) * 8;
                 ForegroundBatch.Draw(myFont,
-                            new Rectangle(r + (i * 8), r2, 8, 9),
+                            new Rectangle(xpos + (i * 8), ypos, 8, 9),
                             new Rectangle(tmpval, 0, 8, 9),
                             Color.White);
             }
@@ -1986,20 +1984,18 @@ namespace ClusterStorm
             int tmpval = 0;
             char c1;
             int i = 0;
-            int r = xpos;
-            int r2 = ypos;
-            if (r == -1)
-                r = (480 - (msg.Length * 16)) / 2;
+            if (xpos == -1)
+                xpos = (480 - (msg.Length * 16)) / 2;
 
-            if (r2 == -1)
-                r = 127;
+            if (ypos == -1)
+                xpos = 127;
 
             for (i = 0; i < msg.Length; i++)
             {
                 c1 = msg[i];
                 tmpval = (c1 - 32) * 8;
                 ForegroundBatch.Draw(myFont,
-                            new Rectangle(r + (i * 16), r2, 16, 18),
+                            new Rectangle(xpos + (i * 16), ypos, 16, 18),
                             new Rectangle(tmpval, 0, 8, 9),
                             c);
             }
@@ -2010,20 +2006,18 @@ namespace ClusterStorm
             int tmpval = 0;
             char c;
             int i = 0;
-            int r = xpos;
-            int r2 = ypos;
-            if (r == -1)
-                r = (480 - (msg.Length * 8)) / 2;
+            if (xpos == -1)
+                xpos = (480 - (msg.Length * 8)) / 2;
 
-            if (r2 == -1)
-                r = 131;
+            if (ypos == -1)
+                xpos = 131;
 
             for (i = 0; i < msg.Length; i++)
             {
                 c = msg[i];
                 tmpval = (c - 32) * 8;
                 ForegroundBatch.Draw(myFont,
-                            new Rectangle(r + (i * 8), r2, 8, 9),
+                            new Rectangle(xpos + (i * 8), ypos, 8, 9),
                             new Rectangle(tmpval, 0, 8, 9),
                             color);
             }
@@ -2390,7 +2384,7 @@ namespace ClusterStorm
             {
                 for (int i = 0; i < (250 - bgparticles.Count); i++)
                 {
-                    string m_tex = "";
+                    string tex = "";
                     switch (myrnd(1, 10))
                     {
                         case 1:
@@ -2400,27 +2394,27 @@ namespace ClusterStorm
                         case 5:
                         case 6:
                         case 7:
-                            m_tex = "p4";
+                            tex = "p4";
                             break;
                         case 8:
                         case 9:
-                            m_tex = "p4";
+                            tex = "p4";
                             break;
                         case 10:
-                            m_tex = "p4";
+                            tex = "p4";
                             break;
                     }
-                    string m_palette = "bluesparks";
-                    Vector2 m_position = new Vector2(myrnd(0, 480), myrnd(0, 272));
-                    Vector2 m_vel = Vector2.Multiply(
+                    string palette = "bluesparks";
+                    Vector2 position = new Vector2(myrnd(0, 480), myrnd(0, 272));
+                    Vector2 vel = Vector2.Multiply(
                         Vector2.Normalize(new Vector2(myrnd(-200, 200),
                             myrnd(-200, 200))),
                             myrnd(0, 75)
                         );
 
 
-                    Particle part = new Particle(this, m_tex, m_position, m_vel,
-                        (myrnd(0, 300) / 100f) + 0.5f, m_palette);
+                    Particle part = new Particle(this, tex, position, vel,
+                        (myrnd(0, 300) / 100f) + 0.5f, palette);
 
                     bgparticles.Add(part);
 
@@ -2737,7 +2731,7 @@ namespace ClusterStorm
         private void EnemyBulletCollisionDetection()
         {
             int i, j;
-            bool bit;
+            bool hit;
             Vector2 bullet, player;
 
             player.X = m_player.x + m_player.radius;
@@ -2745,7 +2739,7 @@ namespace ClusterStorm
 
             for (i = 0; i < m_GameData.bullets; i++)
             {
-                bit = false;
+                hit = false;
                 bullet.X = m_bullet[i].x + m_bullet[i].radius;
                 bullet.Y = m_bullet[i].y + m_bullet[i].radius;
 
@@ -2759,7 +2753,7 @@ namespace ClusterStorm
                             {
                                 if ((m_player.y <= m_bullet[i].y + m_bullet[i].height - 1 || m_player.y + m_player.height - 1 <= m_bullet[i].y + m_bullet[i].height - 1))
                                 {
-                                    bit = true;
+                                    hit = true;
                                 }
                             }
                         }
@@ -2767,11 +2761,11 @@ namespace ClusterStorm
                 }
                 else if (m_bullet[i].radius + m_player.radius >= Vector2.Distance(bullet, player))
                 {
-                    bit = true;
+                    hit = true;
                 }
 
 
-                if ((bit == true) && (m_player.status == 1))
+                if ((hit == true) && (m_player.status == 1))
                 {
                     if (m_bullet[i].type == GAME_SPRITE_BULLET_ENEMYBOMB ||
                         m_bullet[i].type == GAME_SPRITE_BULLET_RAGE ||
@@ -2803,7 +2797,7 @@ namespace ClusterStorm
                     player.X = m_enemy[j].x + m_enemy[j].radius;
                     player.Y = m_enemy[j].y + m_enemy[j].radius;
 
-                    bit = false;
+                    hit = false;
                     if (m_GameData.collision == 1)
                     {
                         if ((m_bullet[i].x >= m_enemy[j].x || m_bullet[i].x + m_bullet[i].width - 1 >= m_enemy[j].x))
@@ -2814,7 +2808,7 @@ namespace ClusterStorm
                                 {
                                     if ((m_bullet[i].y <= m_enemy[j].y + m_enemy[j].height - 1 || m_bullet[i].y + m_bullet[i].height - 1 <= m_enemy[j].y + m_enemy[j].height - 1))
                                     {
-                                        bit = true;
+                                        hit = true;
                                     }
                                 }
                             }
@@ -2822,9 +2816,9 @@ namespace ClusterStorm
                     }
                     else if (m_bullet[i].radius + m_enemy[j].radius >= Vector2.Distance(bullet, player))
                     {
-                        bit = true;
+                        hit = true;
                     }
-                    if (bit == true && m_enemy[j].status == 1)
+                    if (hit == true && m_enemy[j].status == 1)
                     {
                         m_enemy[j].status = 0;
                         AddSound(GAME_SOUND_CRASH);
@@ -2839,8 +2833,8 @@ namespace ClusterStorm
         private void EnemyCollisionDetection()
         {
             int i, j;
-            bool bit;
-            Vector2 bullet, player;
+            bool hit;
+            Vector2 enemy, player;
 
             player.X = m_player.x + m_player.radius;
             player.Y = m_player.y + m_player.radius;
@@ -2850,9 +2844,9 @@ namespace ClusterStorm
             for (i = 0; i < m_GameData.gameenemies; i++)
             {
 
-                bit = false;
-                bullet.X = m_enemy[i].x + m_enemy[i].radius;
-                bullet.Y = m_enemy[i].y + m_enemy[i].radius;
+                hit = false;
+                enemy.X = m_enemy[i].x + m_enemy[i].radius;
+                enemy.Y = m_enemy[i].y + m_enemy[i].radius;
 
 
 
@@ -2866,17 +2860,17 @@ namespace ClusterStorm
                             {
                                 if ((m_player.y <= m_enemy[i].y + m_enemy[i].height - 1 || m_player.y + m_player.height - 1 <= m_enemy[i].y + m_enemy[i].height - 1))
                                 {
-                                    bit = true;
+                                    hit = true;
                                 }
                             }
                         }
                     }
                 }
-                else if (m_GameData.gamestatus != MyGameData.GameStatus.Ghost && m_enemy[i].radius + m_player.radius >= Vector2.Distance(bullet, player))
+                else if (m_GameData.gamestatus != MyGameData.GameStatus.Ghost && m_enemy[i].radius + m_player.radius >= Vector2.Distance(enemy, player))
                 {
-                    bit = true;
+                    hit = true;
                 }
-                if ((bit == true) && (m_player.status == 1))
+                if ((hit == true) && (m_player.status == 1))
                 {
                     if ((m_player.type == GAME_SPRITE_PLAYERPOWER || m_player.type == GAME_SPRITE_PLAYERRAGE) && ((m_enemy[i].type == GAME_SPRITE_ENEMY) || (m_enemy[i].type == GAME_SPRITE_BABY_SPAWN) || m_player.type == GAME_SPRITE_PLAYERRAGE))
                     {
@@ -2929,17 +2923,17 @@ namespace ClusterStorm
                                     {
                                         if ((m_bullet[j].y <= m_enemy[i].y + m_enemy[i].height - 1 || m_bullet[j].y + m_bullet[j].height - 1 <= m_enemy[i].y + m_enemy[i].height - 1))
                                         {
-                                            bit = true;
+                                            hit = true;
                                         }
                                     }
                                 }
                             }
                         }
-                        else if (m_GameData.gamestatus != MyGameData.GameStatus.Ghost && m_enemy[i].radius + m_player.radius >= Vector2.Distance(bullet, player))
+                        else if (m_GameData.gamestatus != MyGameData.GameStatus.Ghost && m_enemy[i].radius + m_player.radius >= Vector2.Distance(enemy, player))
                         {
-                            bit = true;
+                            hit = true;
                         }
-                        if (bit == true && m_enemy[i].status == 1)
+                        if (hit == true && m_enemy[i].status == 1)
                         {
                             m_enemy[i].status = 0;
                             AddSound(GAME_SOUND_CRASH);
@@ -2952,7 +2946,7 @@ namespace ClusterStorm
             CleanupEnemies();
             if (m_GameData.gameenemies != m_debugval7)
             {
-                bit = false;
+                hit = false;
             }
         }
 
@@ -3716,7 +3710,7 @@ namespace ClusterStorm
 
         private void AddEnemy(int type)
         {
-            int temp = 1;
+            int dir = 1;
             int tempMax = 0;
             float ran = 0;
             int tempMin = 0;
@@ -3747,13 +3741,13 @@ namespace ClusterStorm
                 }
                 else if (m_player.x < ((480 / 3) * 2))
                 {
-                    temp = -1;
+                    dir = -1;
                     m_enemy[m_GameData.gameenemies].x = myrnd(0, 160) + 1;
                 }
                 else
                 {
                     m_enemy[m_GameData.gameenemies].x = myrnd(0, 240) + 1;
-                    temp = -1;
+                    dir = -1;
                 }
             }
 
@@ -3795,7 +3789,7 @@ namespace ClusterStorm
 
             if (num == 1)
             {
-                m_enemy[m_GameData.gameenemies].vx = ran * temp;
+                m_enemy[m_GameData.gameenemies].vx = ran * dir;
                 m_enemy[m_GameData.gameenemies].vy = 0;
             }
             else
@@ -3829,7 +3823,7 @@ namespace ClusterStorm
 
         private void AddEnemySpawn(int enemynum, int type)
         {
-            int temp = 1;
+            int dir = 1;
             int tempMax = 0;
             int ran = 0;
             int tempMin = 0;
@@ -3868,7 +3862,7 @@ namespace ClusterStorm
 
             if (num == 1)
             {
-                m_enemy[m_GameData.gameenemies].vx = ran * temp;
+                m_enemy[m_GameData.gameenemies].vx = ran * dir;
                 m_enemy[m_GameData.gameenemies].vy = 0;
             }
             else
@@ -4043,7 +4037,7 @@ namespace ClusterStorm
             }
         }
 
-        private void AddEnemyParticles(int x)
+        private void AddEnemyParticles(int enemynum)
         {
             float tmpvx;
             float tmpvy;
@@ -4052,29 +4046,29 @@ namespace ClusterStorm
 
                 tmpvx = myrnd(-200, 200);
                 tmpvy = myrnd(-200, 200);
-                AddParticle3(Convert.ToInt16(m_enemy[x].x + (m_enemy[x].width / 2)) + myrnd(-3, 3),
-                    Convert.ToInt16(m_enemy[x].y + (m_enemy[x].height / 2)) + myrnd(-3, 3), tmpvx, tmpvy, GAME_SPRITE_PARTICLE_ENEMY1, myrnd(1, 3));
+                AddParticle3(Convert.ToInt16(m_enemy[enemynum].x + (m_enemy[enemynum].width / 2)) + myrnd(-3, 3),
+                    Convert.ToInt16(m_enemy[enemynum].y + (m_enemy[enemynum].height / 2)) + myrnd(-3, 3), tmpvx, tmpvy, GAME_SPRITE_PARTICLE_ENEMY1, myrnd(1, 3));
             }
 
             tmpvy = myrnd(-200, -50);
             tmpvx = myrnd(-200, -50);
-            AddParticle3(Convert.ToInt16(m_enemy[x].x + (m_enemy[x].width / 2)) + myrnd(-3, 3),
-                    Convert.ToInt16(m_enemy[x].y + (m_enemy[x].height / 2)) + myrnd(-3, 3), tmpvx, tmpvy, GAME_SPRITE_PARTICLE_ENEMY, myrnd(1, 3));
+            AddParticle3(Convert.ToInt16(m_enemy[enemynum].x + (m_enemy[enemynum].width / 2)) + myrnd(-3, 3),
+                    Convert.ToInt16(m_enemy[enemynum].y + (m_enemy[enemynum].height / 2)) + myrnd(-3, 3), tmpvx, tmpvy, GAME_SPRITE_PARTICLE_ENEMY, myrnd(1, 3));
 
             tmpvy = myrnd(-200, -50);
             tmpvx = myrnd(50, 200);
-            AddParticle3(Convert.ToInt16(m_enemy[x].x + (m_enemy[x].width / 2)) + myrnd(-3, 3),
-                    Convert.ToInt16(m_enemy[x].y + (m_enemy[x].height / 2)) + myrnd(-3, 3), tmpvx, tmpvy, GAME_SPRITE_PARTICLE_ENEMY, myrnd(1, 3));
+            AddParticle3(Convert.ToInt16(m_enemy[enemynum].x + (m_enemy[enemynum].width / 2)) + myrnd(-3, 3),
+                    Convert.ToInt16(m_enemy[enemynum].y + (m_enemy[enemynum].height / 2)) + myrnd(-3, 3), tmpvx, tmpvy, GAME_SPRITE_PARTICLE_ENEMY, myrnd(1, 3));
 
             tmpvy = myrnd(50, 200);
             tmpvx = myrnd(-200, -50);
-            AddParticle3(Convert.ToInt16(m_enemy[x].x + (m_enemy[x].width / 2)) + myrnd(-3, 3),
-                    Convert.ToInt16(m_enemy[x].y + (m_enemy[x].height / 2)) + myrnd(-3, 3), tmpvx, tmpvy, GAME_SPRITE_PARTICLE_ENEMY, myrnd(1, 3));
+            AddParticle3(Convert.ToInt16(m_enemy[enemynum].x + (m_enemy[enemynum].width / 2)) + myrnd(-3, 3),
+                    Convert.ToInt16(m_enemy[enemynum].y + (m_enemy[enemynum].height / 2)) + myrnd(-3, 3), tmpvx, tmpvy, GAME_SPRITE_PARTICLE_ENEMY, myrnd(1, 3));
 
             tmpvy = myrnd(50, 200);
             tmpvx = myrnd(50, 200);
-            AddParticle3(Convert.ToInt16(m_enemy[x].x + (m_enemy[x].width / 2)) + myrnd(-3, 3),
-                    Convert.ToInt16(m_enemy[x].y + (m_enemy[x].height / 2)) + myrnd(-3, 3), tmpvx, tmpvy, GAME_SPRITE_PARTICLE_ENEMY, myrnd(1, 3));
+            AddParticle3(Convert.ToInt16(m_enemy[enemynum].x + (m_enemy[enemynum].width / 2)) + myrnd(-3, 3),
+                    Convert.ToInt16(m_enemy[enemynum].y + (m_enemy[enemynum].height / 2)) + myrnd(-3, 3), tmpvx, tmpvy, GAME_SPRITE_PARTICLE_ENEMY, myrnd(1, 3));
            
         }
 
