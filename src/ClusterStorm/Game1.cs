@@ -3121,9 +3121,9 @@ namespace ClusterStorm
                             AddSound(GAME_SOUND_CRASH);
                             AddEnemyParticles(i);
                         }
-                        m_bomb.effect = 3;
-                        m_bomb.status = 2;
                     }
+                    m_bomb.effect = 3;
+                    m_bomb.status = 2;
                 }
                 else
                 {
