@@ -627,14 +627,14 @@ namespace ClusterStorm
                     m_ThumbStickX = currentState.ThumbSticks.Left.X;
                     m_ThumbStickY = currentState.ThumbSticks.Left.Y;
 
-                    if ((newState.IsKeyDown(Keys.Up)) ||
+                    if ((newState.IsKeyDown(Keys.Down)) ||
                         (currentState.ThumbSticks.Left.Y < -0.5f &&
                         m_PreviousGamePadState.ThumbSticks.Left.Y > -0.5f))
                     {
                         if (m_GameData.menu_item != MyGameData.GameMainMenuItem.Exit)
                             m_GameData.menu_item++;
                     }
-                    else if ((newState.IsKeyDown(Keys.Down)) ||
+                    else if ((newState.IsKeyDown(Keys.Up)) ||
                               (currentState.ThumbSticks.Left.Y > 0.5f &&
                                m_PreviousGamePadState.ThumbSticks.Left.Y < 0.5f))
                     {

@@ -69,6 +69,12 @@ namespace ClusterStorm.Tests
                 play.Press(Keys.Up);
                 Assert.Equal(Item.Credits, play.Data.menu_item);
 
+                // with a gamepad connected, Up held moves up once more on each new pad packet
+                object pad = new GamePadState(Vector2.Zero, Vector2.Zero, 0f, 0f, new Buttons[0]);
+                typeof(GamePadState).GetProperty("PacketNumber").SetValue(pad, 1);
+                play.Call("HandleMenuInput", new KeyboardState(Keys.Up), (GamePadState)pad, play.Get<MouseState>("oldMouse"));
+                Assert.Equal(Item.Survival, play.Data.menu_item);
+
                 play.MoveTo(240, 64);
                 play.Click();
                 Assert.Equal(Screen.Game, play.Data.menu_active);
