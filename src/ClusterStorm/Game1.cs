@@ -2292,7 +2292,7 @@ namespace ClusterStorm
                     int Y = 40;
                     Color C = Color.White;
                     ShakeText(ref X, ref Y, ref C, 3, 3);
-                    DrawMediumText(msg, -1, 40, Color.White);
+                    DrawMediumText(msg, X, Y, C);
                     if (bPostedHighScore == true || bBeatHighScore == false)
                     {
                         if (GameController == GameControllers.GamePad)

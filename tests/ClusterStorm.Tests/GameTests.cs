@@ -133,6 +133,17 @@ namespace ClusterStorm.Tests
                 Assert.True(play.Game.bBeatHighScore);
                 play.Game.RunOneFrame();
 
+                // GAME OVER shakes in changing colours: its middle is not white in every frame
+                Color[] middle = new Color[1];
+                bool white = true;
+                for (int i = 0; i < 10 && white; i++)
+                {
+                    play.Call("Draw", new GameTime());
+                    play.Game.GraphicsDevice.GetBackBufferData(new Rectangle(240, 48, 1, 1), middle, 0, 1);
+                    white = middle[0] == Color.White;
+                }
+                Assert.False(white);
+
                 play.Click();
                 Assert.Equal(Status.Alive, play.Data.gamestatus);
                 Assert.Equal(0, play.Data.playerpills);
