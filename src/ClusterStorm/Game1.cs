@@ -991,7 +991,7 @@ namespace ClusterStorm
             if (y < 0)
                 y = 0;
             else if (y >= 272)
-                y = 272;
+                y = 271;
 
             if (x != current_mouse.X || y != current_mouse.Y)
             {

@@ -258,6 +258,9 @@ namespace ClusterStorm.Tests
                 play.Choose(Item.Classic);
                 play.Press(Keys.Tab);
                 Assert.True(play.Get<bool>("bMouseLock"));
+                // the locked cursor is put back on the window's last row
+                play.MoveTo(240, 300);
+                Assert.Equal(271, Mouse.GetState().Y);
                 bool fixedStep = play.Game.IsFixedTimeStep;
                 play.Press(Keys.OemTilde);
                 Assert.NotEqual(fixedStep, play.Game.IsFixedTimeStep);
